@@ -170,6 +170,7 @@ public class LoadingBehaviour : MonoBehaviour {
 	
 		
 		MainGameInfo.m4_Health_Damage = 3f;
+		MainGameInfo.ak_Health_Damage = 2.5f;
 		MainGameInfo.white_Health_Damage = 10f;
 		MainGameInfo.grenade_Health_Damage = 100f;
 		MainGameInfo.readyToShot = false;

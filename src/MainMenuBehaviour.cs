@@ -199,11 +199,12 @@ public class MainMenuBehaviour : MonoBehaviour
 	float Sensitivity;
 	
 	/// <summary>
-	/// Loads scene 2, the loading screen, which reads currentMission to pick the mission scene.
+	/// Loads scene 2, the loading screen, which reads currentMission to pick the mission scene;
+	/// refused with no choice or a locked one.
 	/// </summary>
 	public void OnMissionStartPressed()
 	{
-		if(MainGameInfo.currentMission == -1)
+		if(MainGameInfo.currentMission == -1 || MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
 			return;
 
 		Application.LoadLevel(2);
@@ -227,8 +228,8 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_2() 
 	{
-		// currentMission is set before the unlock check, so a locked choice is still stored and
-		// Start can load it.
+		// currentMission is set before the unlock check, so a locked choice is still stored, but
+		// Start refuses it.
 		MainGameInfo.currentMission = 1;
 		
 		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)

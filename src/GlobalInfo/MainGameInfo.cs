@@ -34,8 +34,7 @@ namespace GlobalInfo{
 		public static float gameTime = 0f;
 		public static float distanceToTarget = 0f;
 		/// <summary>
-		/// Per-weapon damage values; Reset restores m4, white and grenade but not ak, so a change
-		/// to ak_Health_Damage persists across missions.
+		/// Per-weapon damage values; Reset restores all four before each mission.
 		/// </summary>
 		public static float m4_Health_Damage = 3f;
 		public static float ak_Health_Damage = 2.5f;
