@@ -228,12 +228,10 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_2() 
 	{
-		// currentMission is set before the unlock check, so a locked choice is still stored, but
-		// Start refuses it.
-		MainGameInfo.currentMission = 1;
-		
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		// A locked choice returns before it is stored, so the last unlocked choice stays.
+		if(MainGameInfo.maxLevelIndex < 1)
 			return;
+		MainGameInfo.currentMission = 1;
 		
 		// Shows only this mission's briefing; missionBriefings must hold 15 entries.
 		for(int i = 0; i < 15; i++)
@@ -246,9 +244,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_3() 
 	{
-		MainGameInfo.currentMission = 2;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 2)
 			return;
+		MainGameInfo.currentMission = 2;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 2)
@@ -259,9 +257,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_4()
 	{
-		MainGameInfo.currentMission = 3;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 3)
 			return;
+		MainGameInfo.currentMission = 3;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 3)
@@ -272,9 +270,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_5() 
 	{
-		MainGameInfo.currentMission = 4;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 4)
 			return;
+		MainGameInfo.currentMission = 4;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 4)
@@ -285,9 +283,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_6() 
 	{
-		MainGameInfo.currentMission = 5;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 5)
 			return;
+		MainGameInfo.currentMission = 5;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 5)
@@ -298,9 +296,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_7() 
 	{
-		MainGameInfo.currentMission = 6;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 6)
 			return;
+		MainGameInfo.currentMission = 6;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 6)
@@ -311,9 +309,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_8() 
 	{
-		MainGameInfo.currentMission = 7;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 7)
 			return;
+		MainGameInfo.currentMission = 7;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 7)
@@ -324,9 +322,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_9() 
 	{
-		MainGameInfo.currentMission = 8;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 8)
 			return;
+		MainGameInfo.currentMission = 8;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 8)
@@ -337,9 +335,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_10() 
 	{
-		MainGameInfo.currentMission = 9;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 9)
 			return;
+		MainGameInfo.currentMission = 9;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 9)
@@ -350,9 +348,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_11() 
 	{
-		MainGameInfo.currentMission = 10;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 10)
 			return;
+		MainGameInfo.currentMission = 10;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 10)
@@ -363,9 +361,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_12() 
 	{
-		MainGameInfo.currentMission = 11;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 11)
 			return;
+		MainGameInfo.currentMission = 11;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 11)
@@ -376,9 +374,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	}
 	public void OnMission_13() 
 	{
-		MainGameInfo.currentMission = 12;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 12)
 			return;
+		MainGameInfo.currentMission = 12;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 12)
@@ -390,9 +388,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	
 	public void OnMission_14()
 	{
-		MainGameInfo.currentMission = 13;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 13)
 			return;
+		MainGameInfo.currentMission = 13;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 13)
@@ -404,9 +402,9 @@ public class MainMenuBehaviour : MonoBehaviour
 	
 	public void OnMission_15()
 	{
-		MainGameInfo.currentMission = 14;
-		if(MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.maxLevelIndex < 14)
 			return;
+		MainGameInfo.currentMission = 14;
 		for(int i = 0; i < 15; i++)
 		{
 			if(i != 14)

@@ -116,6 +116,8 @@ public class MenuTests : GameTest
 		Assert.Equal(0, loaded);
 
 		menu.OnMission_1();
+		menu.OnMission_6();
+		Assert.Equal(0, MainGameInfo.currentMission);
 		menu.OnMissionStartPressed();
 		Assert.Equal(2, loaded);
 		Assert.Contains("banner hidden", output.ToString());
