@@ -199,12 +199,11 @@ public class MainMenuBehaviour : MonoBehaviour
 	float Sensitivity;
 	
 	/// <summary>
-	/// Loads scene 2, the loading screen, which reads currentMission to pick the mission scene;
-	/// refused with no choice or a locked one.
+	/// Loads scene 2, the loading screen, which reads currentMission to pick the mission scene.
 	/// </summary>
 	public void OnMissionStartPressed()
 	{
-		if(MainGameInfo.currentMission == -1 || MainGameInfo.currentMission > MainGameInfo.maxLevelIndex)
+		if(MainGameInfo.currentMission == -1)
 			return;
 
 		Application.LoadLevel(2);
