@@ -26,7 +26,7 @@ public class GrenadeBehaviour : MonoBehaviour {
 		MainGameInfo.fireLaunchedFlag = true;
 		// Uses the first contact point as the blast centre for both the effect and the overlap
 		// sphere.
-		GameObject go = (GameObject)Instantiate(explosion, col.contacts[0].point, Quaternion.identity);
+		Instantiate(explosion, col.contacts[0].point, Quaternion.identity);
 		
 		Collider[] cols = Physics.OverlapSphere(col.contacts[0].point, 10);
 		

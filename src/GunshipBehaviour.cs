@@ -59,7 +59,7 @@ public class GunshipBehaviour : MonoBehaviour {
 			// its value when firing stops.
 			if(catridgeTimeCounter > 0.2f)
 			{
-				GameObject cat = (GameObject)Instantiate(mgCatridge, catridge_Pos.position, catridge_Pos.rotation);
+				Instantiate(mgCatridge, catridge_Pos.position, catridge_Pos.rotation);
 				catridgeTimeCounter = 0;
 			}
 		}

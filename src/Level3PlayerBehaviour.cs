@@ -38,7 +38,7 @@ public class Level3PlayerBehaviour : MonoBehaviour
 			catridgeTimeCounter += Time.deltaTime;
 			if(catridgeTimeCounter > 0.2f)
 			{
-				GameObject cat = (GameObject)Instantiate(mgCatridge, catridge_Pos.position, catridge_Pos.rotation);
+				Instantiate(mgCatridge, catridge_Pos.position, catridge_Pos.rotation);
 				catridgeTimeCounter = 0;
 				
 			}

@@ -31,12 +31,12 @@ public class Level5GattlingBehaviour : MonoBehaviour {
 			catridgeTimeCounter += Time.deltaTime;
 			if(catridgeTimeCounter > 0.2f)
 			{
-				GameObject cat = (GameObject)Instantiate(mgCatridge, catridge_Pos.position, catridge_Pos.rotation);
+				Instantiate(mgCatridge, catridge_Pos.position, catridge_Pos.rotation);
 				catridgeTimeCounter = 0;
 				
 				// The shell uses this object's rotation, not bulllet_Pos rotation, so it fires
 				// along the gun's facing.
-				GameObject cat1 = (GameObject)Instantiate(gunShell, bulllet_Pos.position, transform.rotation);
+				Instantiate(gunShell, bulllet_Pos.position, transform.rotation);
 			}
 		}
 	}
