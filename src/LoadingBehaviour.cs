@@ -14,7 +14,7 @@ public class LoadingBehaviour : MonoBehaviour {
 	public GameObject ProgressBar;
 	public GameObject Percentage;
 	
-	bool bFlag = false;
+	bool loadStarted = false;
 
 	IEnumerator Start () 
 	{
@@ -32,7 +32,7 @@ public class LoadingBehaviour : MonoBehaviour {
 		// Holds the loading screen at least one second before the load starts.
 		yield return new WaitForSeconds(1);
 		
-		bFlag = true;
+		loadStarted = true;
 		
 		
 		// Maps mission to build scene index; several missions share a scene, for example 7, 8 and
